@@ -53,6 +53,10 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 
     public float m_PenaltyTime = 60.0f;       //間違えた時のペナルティ時間
 
+	public float m_TotalGameTime = 600.0f;		// 制限時間（秒）
+	float m_RemainedGameTime;					// 残り時間
+	float m_DisplayedGameTime;					// 表示中の残り時間
+
     public Transform m_PosBackGround;
 	public GameObject m_ObjectRoot;				// マップのオブジェクトルート
 	public GameObject m_BackgroundPack;
@@ -356,14 +360,14 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 			{
 				imgJoystic.sprite = m_imgStick[(int)ImgKind.D];
 			}
-			else if(curDir == TouchController_Joystic.Dir.NONE)
+			else if(curDir == TouchController_Joystic.Dir.NEUTRAL)
 			{
 				imgJoystic.sprite = m_imgStick[(int)ImgKind.NEUTRAL];
 			}
 		}
 
 		//入力時間リセット
-		if(curDir != TouchController_Joystic.Dir.NONE)
+		if(curDir != TouchController_Joystic.Dir.NEUTRAL)
 		{
 			m_CurrInputDelay = m_InputDelay;
 			GlobalManager.Instance.PlaySoundEffect("sound_control");
