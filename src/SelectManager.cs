@@ -270,8 +270,9 @@ public class SelectManager : SingletonBase<SelectManager> {
 		m_Option.SetActive (false);
 
 		OptionWnd optionWnd = m_Option.GetComponent<OptionWnd> () as OptionWnd;
-		if (optionWnd.IsChangeLanguage ()) {
-			// A changed language needs the titles and names rebuilt in the new language.
+		if (optionWnd.IsChangeLanguage () && null != m_Canvas.transform.FindChild("PuzzleTitle")) {
+			// A changed language needs the puzzle list's titles and names rebuilt in the new
+			// language; the theme list holds no language text.
 			closePuzzele ();
 			loadXmlPuzzle (m_IdxPuzzle);
 		}
@@ -312,7 +313,7 @@ public class SelectManager : SingletonBase<SelectManager> {
 		for (int x = 0; x < level; x++) {
 			for (int y = 0; y < level; y++) {
 				Color pColor = GlobalManager.FromInt(base64_decode [iGetpixel++]);
-				newImg.SetPixel (x, y, pColor);
+				newImg.SetPixel (y, level - 1 - x, pColor);
 			}
 		}
 		newImg.Apply ();
