@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class SingletonBase<T> : MonoBehaviour where T : MonoBehaviour
 {
-	private static T m_Instance;
+	protected static T m_Instance;
 
 	public static T Instance
 	{
