@@ -45,18 +45,20 @@ public abstract class Play : IDisposable
 		return text;
 	}
 
-	/// <summary>The screen's line for the object whose path ends with path, less the path; null
-	/// when it is not shown.</summary>
+	/// <summary>The screen's lines for the objects whose path is path or ends with /path.</summary>
+	static string[] Lines(string path)
+	{
+		return Player.Screen().Split('\n').Where(l => l.StartsWith(path + ": ") || l.Contains("/" + path + ": ")).ToArray();
+	}
+
+	/// <summary>The first such line less its path; null when none is shown.</summary>
 	protected static string Shown(string path)
 	{
-		string line = Player.Screen().Split('\n').FirstOrDefault(l => l.StartsWith(path + ": ") || l.Contains("/" + path + ": "));
+		string line = Lines(path).FirstOrDefault();
 		return null == line ? null : line.Substring(line.IndexOf(": ") + 2);
 	}
 
-	protected static int Count(string path)
-	{
-		return Player.Screen().Split('\n').Count(l => l.Contains("/" + path + ": ") || l.StartsWith(path + ": "));
-	}
+	protected static int Count(string path) { return Lines(path).Length; }
 
 	protected static GameManager Game { get { return GameManagerSingletonBase<GameManager>.Instance; } }
 	protected static GlobalManager Global { get { return GlobalManager.Instance; } }
