@@ -1279,6 +1279,10 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 				return false;
 			}
 			m_SelectInfo.touchEndPos = touchPos;
+			if( TouchPhase.Began == Input.GetTouch(0).phase )
+			{
+				m_SelectInfo.touchStartPos = touchPos;	// 移動で選択マスが動くので、始まりの位置を記録。移動でタッチ終了の場合に使われる
+			}
 			// 今回選択したマス
 			m_SelectInfo.touchStartRowCol = GetCellPos(m_SelectInfo.touchStartPos);
 			// 移動中のマスの位置
@@ -1300,7 +1304,6 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 			{
 				m_SelectInfo.selectCell.SetActive(false);
 				m_SelectInfo.touchState = TouchState.moving;
-				m_SelectInfo.touchStartPos = touchPos;	// 移動で選択マスが動くので、始まりの位置を記録。移動でタッチ終了の場合に使われる
 			}
 			else if( TouchPhase.Moved == Input.GetTouch(0).phase || TouchPhase.Stationary == Input.GetTouch(0).phase )
 			{	// ドラッグ

@@ -165,7 +165,9 @@ public class GameTests : Play
 	public void TouchRunSelectsAStraightRunAndThePopupFillsOrCrossesIt()
 	{
 		StartPuzzle(0, 0);
-		Do("touch " + Cell(1, 0), "touch 410 960", "touch " + Cell(1, 4));
+		Do("touch " + Cell(1, 0));
+		Assert.Equal("[-] @ (200, 950)", Shown("background_5/selectSell"));
+		Do("touch 410 960", "touch " + Cell(1, 4));
 		Assert.Equal("[-] @ (200, 950)", Shown("TouchStart"));
 		Assert.Equal("[-] @ (600, 950)", Shown("TouchEnd"));
 		Assert.Equal(3, Count("TouchMiddlePos/selectSell_5_02"));
@@ -179,11 +181,15 @@ public class GameTests : Play
 		Assert.Equal(3, Count("xMarking_5"));
 		Assert.Equal(5, Count("checkMarking_5/block"));
 
-		Do("touch " + Cell(4, 0), "touch " + Cell(3, 0), "lift");
+		Do("touch " + Cell(4, 0));
+		Assert.Equal("[-] @ (200, 650)", Shown("background_5/selectSell"));
+		Assert.Equal(0, Count("TouchMiddlePos/selectSell_5_02"));
+		Do("touch " + Cell(3, 0), "lift");
 		Assert.Equal("\"2\"", Shown("TouchPopup/count"));
 		Do("touch 400 400", "lift");
 		Assert.Null(Shown("TouchPopup/count"));
 		Assert.Equal(3, Count("xMarking_5"));
+		Assert.DoesNotContain("Exception", Printed());
 	}
 
 	[Fact]
