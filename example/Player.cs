@@ -48,6 +48,7 @@ public class Player
 			if (!m_FingerDown) break;
 			m_Phase = TouchPhase.Ended;
 			Frame();
+			Frame();
 			break;
 		case "click":
 			Button button = FindButton(words[1]);
