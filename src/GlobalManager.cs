@@ -88,14 +88,20 @@ public class GlobalManager : SingletonBase<GlobalManager>
 		return clear;
 	}
 
+	// 퍼즐별 최고 기록의 저장 키
+	private static string PuzzleTimeKey(int cat, int puzzle)
+	{
+		return string.Format("time_{0}_{1}", cat, puzzle);
+	}
+
 	public float GetPuzzleTime(int cat, int puzzle)
 	{
-		return PlayerPrefs.GetFloat(string.Format("time_{0}_{1}", cat, puzzle), 0.0f);
+		return PlayerPrefs.GetFloat(PuzzleTimeKey(cat, puzzle), 0.0f);
 	}
 
 	public void SetPuzzleTime(int cat, int puzzle, float time)
 	{
-		PlayerPrefs.SetFloat(string.Format("time_{0}_{1}", cat, puzzle), time);
+		PlayerPrefs.SetFloat(PuzzleTimeKey(cat, puzzle), time);
 		PlayerPrefs.Save();
 	}
 
