@@ -12,7 +12,7 @@ public class AdsAdmob : BaseAds
         base.Init();
 
         // Init is called only when the SDK is not yet set up; if it is still not set up
-        // afterwards, no banner is made.
+        // afterwards, no banner is made and Init returns false.
         if (!GoogleMobileAd.IsInited)
         {
             GoogleMobileAd.Init();
@@ -26,7 +26,7 @@ public class AdsAdmob : BaseAds
             m_Banner.OnFailedLoadingAction += OnFailedLoadingAction;
         }
 
-        return true;
+        return null != m_Banner;
     }
 
     public override void Show()
@@ -34,7 +34,7 @@ public class AdsAdmob : BaseAds
         base.Show();
         // Show and Hide act only on a loaded banner; before that only the flag is set, and the
         // load callback uses it.
-        if (m_Banner.IsLoaded)
+        if (null != m_Banner && m_Banner.IsLoaded)
         {
             if (!m_Banner.IsOnScreen)
                 m_Banner.Show();
@@ -44,7 +44,7 @@ public class AdsAdmob : BaseAds
     public override void Hide()
     {
         base.Hide();
-        if (m_Banner.IsLoaded)
+        if (null != m_Banner && m_Banner.IsLoaded)
         {
             if (m_Banner.IsOnScreen)
                 m_Banner.Hide();
@@ -54,6 +54,14 @@ public class AdsAdmob : BaseAds
     public override void Destroy()
     {
         base.Destroy();
+        Hide();
+        if (null != m_Banner)
+        {
+            m_Banner.OnLoadedAction -= OnBannerLoadedAction;
+            m_Banner.OnOpenedAction -= OnBannerOpenedAction;
+            m_Banner.OnFailedLoadingAction -= OnFailedLoadingAction;
+            m_Banner = null;
+        }
     }
 
     private void OnBannerLoadedAction( GoogleMobileAdBanner banner )
