@@ -92,9 +92,9 @@ public class SoundController : MonoBehaviour
     //終了監視
     private IEnumerator CheckPlay()
     {
-        // Waits two seconds only once and only if the source is playing, then returns the object
-        // to the pool.
-        if (m_AudioSource && m_AudioSource.isPlaying)
+        // Waits two seconds at a time for as long as the source is playing, then returns the
+        // object to the pool.
+        while (m_AudioSource && m_AudioSource.isPlaying)
         {
             yield return new WaitForSeconds(2.0f);
         }

@@ -77,6 +77,14 @@ public class OptionsSoundAdsTests : Play
 		Assert.Null(Host.Roots().Find(go => go.name == "SoundController"));
 		Assert.Contains("sound: sound_UItouch", Printed());
 
+		// An effect of 2.5 seconds (tests/data) goes back to the pool only once it has played out.
+		Do("wait 2.1");
+		Global.PlaySoundEffect("long_effect");
+		Do("wait 2.1");
+		Assert.True(sound.activeSelf);
+		Do("wait 2");
+		Assert.False(sound.activeSelf);
+
 		AudioSource music = Global.transform.Find("BGM").GetComponent<AudioSource>();
 		Assert.True(music.loop && music.isPlaying);
 		Do("key Escape", "click ThemePanel/btn0", "click PuzzlePanel/btn0");

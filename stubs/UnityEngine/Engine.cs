@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: time, input, screen, camera, application, log, saved settings,
 // resources and the components that show a sprite or play a sound. No window, no speaker: what
-// would be seen is read off the objects, and a sound that plays prints a line naming its clip.
+// would be seen is read off the objects, and a sound that plays prints a line naming its clip (a
+// wav clip plays for its length).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -102,7 +103,10 @@ namespace UnityEngine
 	}
 
 	public class Sprite : Object { }
-	public class AudioClip : Object { }
+	public class AudioClip : Object
+	{
+		internal float m_Length = float.PositiveInfinity;	// seconds; known for a wav file
+	}
 	public class Font : Object { }
 
 	// Reads the game's Resources folder where the build lays it beside the program; a path names a
@@ -121,12 +125,20 @@ namespace UnityEngine
 			{
 			case ".xml": case ".txt": asset = new TextAsset { text = File.ReadAllText(file) }; break;
 			case ".png": case ".jpg": asset = new Sprite(); break;
-			case ".wav": case ".ogg": case ".mp3": asset = new AudioClip(); break;
+			case ".wav": asset = new AudioClip { m_Length = WavLength(file) }; break;
+			case ".ogg": case ".mp3": asset = new AudioClip(); break;
 			case ".ttf": case ".otf": asset = new Font(); break;
 			default: return null;
 			}
 			asset.name = name;
 			return s_Loaded[file] = asset;
+		}
+
+		// A plain PCM wav file: a 44-byte header, with the bytes a second at offset 28, then the data.
+		static float WavLength(string file)
+		{
+			byte[] bytes = File.ReadAllBytes(file);
+			return (bytes.Length - 44) / (float)BitConverter.ToInt32(bytes, 28);
 		}
 
 		public static Object Load(string path)
@@ -181,18 +193,23 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public float volume = 1f;
-		public bool isPlaying { get; private set; }
+		bool m_Playing;
+		float m_End;
+
+		// A clip that does not loop plays until its length has passed.
+		public bool isPlaying { get { return m_Playing && (loop || Time.time < m_End); } }
 
 		public void Play()
 		{
-			isPlaying = true;
+			m_Playing = true;
+			m_End = Time.time + (clip != null ? clip.m_Length : 0f);
 			Console.WriteLine("sound: " + (clip != null ? clip.name : "none") + (loop ? " (loop)" : ""));
 		}
 
 		public void Stop()
 		{
 			if (isPlaying) Console.WriteLine("sound stopped: " + clip.name);
-			isPlaying = false;
+			m_Playing = false;
 		}
 	}
 }
