@@ -1037,10 +1037,9 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 		m_LevelInfo.posCellStart.z = m_LevelInfo.posStart.z;	// Ｚ値
 		m_LevelInfo.posCellStart.x = m_LevelInfo.posStart.x + m_LevelInfo.cellWidth / 2f;
 		m_LevelInfo.posCellStart.y = m_LevelInfo.posStart.y - m_LevelInfo.cellHeight / 2f;
-		// The height is built from col and the width from row, so this rectangle only covers the
-		// grid exactly when the grid is square.
-		m_LevelInfo.rectGrid = new Rect(m_LevelInfo.posStart.x, m_LevelInfo.posStart.y - m_LevelInfo.cellHeight * m_LevelInfo.col,
-			m_LevelInfo.cellWidth * m_LevelInfo.row, m_LevelInfo.cellHeight * m_LevelInfo.col);
+		// The width is built from col and the height from row, so this rectangle covers the grid.
+		m_LevelInfo.rectGrid = new Rect(m_LevelInfo.posStart.x, m_LevelInfo.posStart.y - m_LevelInfo.cellHeight * m_LevelInfo.row,
+			m_LevelInfo.cellWidth * m_LevelInfo.col, m_LevelInfo.cellHeight * m_LevelInfo.row);
 		
 		m_LevelInfo.GUI = background.transform.Find("2dGUI").gameObject;
 		
@@ -1071,10 +1070,9 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 				m_SelectInfo.touchMiddle[i] = null;
 			}
 		}
-		// There is one middle marker for every cell a horizontal run can pass between its two
-		// ends, which is col - 1. A vertical run of rows - 1 cells only fits here when the grid is
-		// no taller than it is wide.
-		m_SelectInfo.touchMiddle = new Transform[m_LevelInfo.col - 1];
+		// There is one middle marker for every cell a run can pass between its two ends: col - 1
+		// for a horizontal run, row - 1 for a vertical one, so the longer side sets the count.
+		m_SelectInfo.touchMiddle = new Transform[Mathf.Max(m_LevelInfo.row, m_LevelInfo.col) - 1];
         
 		
 		string	resStr = string.Format("selectSell_{0}_02", m_LevelInfo.resLastName)	;

@@ -190,6 +190,14 @@ public class GameTests : Play
 		Assert.Null(Shown("TouchPopup/count"));
 		Assert.Equal(3, Count("xMarking_5"));
 		Assert.DoesNotContain("Exception", Printed());
+
+		// A grid taller than it is wide, 10 rows of 5 columns: a run down the whole first column.
+		Host.Roots().Find(go => go.name == "BackgroundPack").transform.Find("background_10").GetComponent<MapInfo>().m_Col = 5;
+		Game.m_DebugThemeIdx = 1;
+		Do("key Escape", "click Button_Retry", "touch 175 1075", "touch 175 625", "lift");
+		Assert.Equal("\"10\"", Shown("TouchPopup/count"));
+		Assert.Equal(8, Count("TouchMiddlePos/selectSell_10_02"));
+		Assert.DoesNotContain("Exception", Printed());
 	}
 
 	[Fact]

@@ -109,6 +109,7 @@ namespace UnityEngine
 
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
+		public static int Max(int a, int b) { return Math.Max(a, b); }
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
