@@ -938,10 +938,8 @@ public class GameManager : GameManagerSingletonBase<GameManager>
         }
 		//XML情報解析機能
         XmlDocument	file = new XmlDocument();
-		// Trim returns a new string that is thrown away here, so the XML is parsed from the text
-		// exactly as it was loaded.
-		textAsset.text.Trim();
-        file.LoadXml( textAsset.ToString() );
+		string	xmlText = textAsset.text.Trim();
+        file.LoadXml( xmlText );
         XmlNode		root = file.DocumentElement;
         if( false == root.HasChildNodes )
         {

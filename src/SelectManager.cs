@@ -330,8 +330,8 @@ public class SelectManager : SingletonBase<SelectManager> {
 			return null;
 
 		XmlDocument xđoc = new XmlDocument ();
-		textFile.text.Trim ();
-		xđoc.LoadXml (textFile.ToString ());
+		string xmlText = textFile.text.Trim ();
+		xđoc.LoadXml (xmlText);
 
 		XmlNode pMap = xđoc.DocumentElement;
 		if (!pMap.HasChildNodes)
@@ -373,8 +373,8 @@ public class SelectManager : SingletonBase<SelectManager> {
 
 		// 파일열기
 		XmlDocument xđoc = new XmlDocument ();
-		textFile.text.Trim ();
-		xđoc.LoadXml (textFile.ToString ());
+		string xmlText = textFile.text.Trim ();
+		xđoc.LoadXml (xmlText);
 
 		XmlNode pMap = xđoc.DocumentElement;
 		if (!pMap.HasChildNodes)
