@@ -185,7 +185,7 @@ public class SelectManager : SingletonBase<SelectManager> {
 
 		// 시작위치 잡기
 		Vector3 posPage = m_PosPageDot.position;
-		posPage.x -= ( pageCount/2 ) * m_PageDotSpace;
+		posPage.x -= ( pageCount - 1 ) * m_PageDotSpace / 2;
 
 		// 새로만들기
 		m_PageDot = new GameObject[pageCount];
