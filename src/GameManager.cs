@@ -372,6 +372,10 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 			m_CurrInputDelay = m_InputDelay;
 			GlobalManager.Instance.PlaySoundEffect("sound_control");
 		}
+		else if(Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.DownArrow))
+		{
+			m_CurrInputDelay = m_InputDelay;
+		}
 	}
 
 	void OnGUI()

@@ -53,14 +53,14 @@ public class GameTests : Play
 		Do("key RightArrow");
 		Assert.Equal("[-] @ (300, 1050)", Shown("selectSell"));
 		Assert.Equal("[-] @ (300, 1160)", Shown("selectLineTop"));
-		Do("key LeftArrow", "key LeftArrow");
+		Do("wait 0.1", "key LeftArrow", "wait 0.1", "key LeftArrow");
 		Assert.Equal("[-] @ (600, 1050)", Shown("selectSell"));
-		Do("key RightArrow");
+		Do("wait 0.1", "key RightArrow");
 		Assert.Equal("[-] @ (200, 1050)", Shown("selectSell"));
-		Do("key UpArrow");
+		Do("wait 0.1", "key UpArrow");
 		Assert.Equal("[-] @ (200, 650)", Shown("selectSell"));
 		Assert.Equal("[-] @ (75, 650)", Shown("selectLineLeft"));
-		Do("key DownArrow");
+		Do("wait 0.1", "key DownArrow");
 		Assert.Equal("[-] @ (200, 1050)", Shown("selectSell"));
 	}
 
@@ -68,7 +68,7 @@ public class GameTests : Play
 	public void CursorStopsAtTheEdgeWhileAButtonIsHeld()
 	{
 		StartPuzzle(0, 0);
-		Do("touch 690 250", "key LeftArrow", "key UpArrow");
+		Do("touch 690 250", "key LeftArrow", "wait 0.1", "key UpArrow");
 		Assert.Equal("[-] @ (200, 1050)", Shown("selectSell"));
 		Do("lift", "wait 0.1", "key LeftArrow");
 		Assert.Equal("[-] @ (600, 1050)", Shown("selectSell"));
@@ -107,7 +107,7 @@ public class GameTests : Play
 		Assert.Equal("[checkButton_click]", Shown("btn_check"));
 		Assert.Equal("[-] #E03030 @ (300, 1050)", Shown("checkMarking_5/block"));
 		Assert.Equal("\" 1 1\"", Shown("L0"));
-		Do("lift", "wait 0.1", "key RightArrow", "key RightArrow", "touch 520 250");
+		Do("lift", "wait 0.1", "key RightArrow", "wait 0.1", "key RightArrow", "touch 520 250");
 		Assert.Equal("\" 1 1\" #808080", Shown("L0"));
 		Assert.Equal("\"|4\"", Shown("T3"));
 		Do("lift", "wait 0.1");
@@ -154,10 +154,10 @@ public class GameTests : Play
 	public void MovingWhileAButtonIsHeldDoesTheSameToEachNewCell()
 	{
 		StartPuzzle(0, 0);
-		Do("key DownArrow", "touch 520 250", "key RightArrow", "key RightArrow", "key RightArrow", "key RightArrow");
+		Do("key DownArrow", "touch 520 250", "wait 0.1", "key RightArrow", "wait 0.1", "key RightArrow", "wait 0.1", "key RightArrow", "wait 0.1", "key RightArrow");
 		Assert.Equal(5, Count("checkMarking_5/block"));
 		Assert.Equal("\" 5\" #808080", Shown("L1"));
-		Do("lift", "wait 0.1", "key DownArrow", "touch 690 250", "key LeftArrow", "key LeftArrow");
+		Do("lift", "wait 0.1", "key DownArrow", "touch 690 250", "wait 0.1", "key LeftArrow", "wait 0.1", "key LeftArrow");
 		Assert.Equal(3, Count("xMarking_5"));
 	}
 
@@ -306,7 +306,7 @@ public class GameTests : Play
 		Assert.Equal("\"10:\"", Shown("2dGUI/Time_minutes"));
 		Assert.Equal("[-] @ (200, 1050)", Shown("selectSell"));
 		Assert.Null(Shown("optionWindow/Button_Retry"));
-		Do("key RightArrow");
+		Do("wait 0.1", "key RightArrow");
 		Assert.Equal("[-] @ (300, 1050)", Shown("selectSell"));
 		Printed();
 		Do("key Escape", "click Button_Giveup");
