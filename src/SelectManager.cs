@@ -329,11 +329,11 @@ public class SelectManager : SingletonBase<SelectManager> {
 		if (null == textFile)
 			return null;
 
-		XmlDocument xđoc = new XmlDocument ();
+		XmlDocument xdoc = new XmlDocument ();
 		string xmlText = textFile.text.Trim ();
-		xđoc.LoadXml (xmlText);
+		xdoc.LoadXml (xmlText);
 
-		XmlNode pMap = xđoc.DocumentElement;
+		XmlNode pMap = xdoc.DocumentElement;
 		if (!pMap.HasChildNodes)
 			return null;
 
@@ -372,11 +372,11 @@ public class SelectManager : SingletonBase<SelectManager> {
 		m_IdxPuzzle = idx;
 
 		// 파일열기
-		XmlDocument xđoc = new XmlDocument ();
+		XmlDocument xdoc = new XmlDocument ();
 		string xmlText = textFile.text.Trim ();
-		xđoc.LoadXml (xmlText);
+		xdoc.LoadXml (xmlText);
 
-		XmlNode pMap = xđoc.DocumentElement;
+		XmlNode pMap = xdoc.DocumentElement;
 		if (!pMap.HasChildNodes)
 			return false;
 
