@@ -68,7 +68,7 @@ public class AdsAdmob : BaseAds
     {
         // Each handler unsubscribes itself, so it runs only on the first event.
         m_Banner.OnLoadedAction -= OnBannerLoadedAction;
-        if (!m_IsShoe)
+        if (!m_IsShow)
         {
             Hide();
             return;
@@ -79,7 +79,7 @@ public class AdsAdmob : BaseAds
     private void OnBannerOpenedAction( GoogleMobileAdBanner banner )
     {
         m_Banner.OnOpenedAction -= OnBannerOpenedAction;
-        if (!m_IsShoe)
+        if (!m_IsShow)
         {
             Hide();
             return;

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class BaseAds
 {
-    protected bool m_IsShoe = false;
+    protected bool m_IsShow = false;
 
     public virtual bool Init()
     {
@@ -14,12 +14,12 @@ public class BaseAds
 
     public virtual void Show()
     {
-        m_IsShoe = true;
+        m_IsShow = true;
     }
 
     public virtual void Hide()
     {
-        m_IsShoe = false;
+        m_IsShow = false;
     }
 
     public virtual void Destroy()
