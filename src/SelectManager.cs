@@ -36,7 +36,7 @@ public class SelectManager : SingletonBase<SelectManager> {
 	private GameObject[] m_PageDot;
 
 	private const int mBlockCount = 9;
-	private int m_IdxPuzzle;
+	private int m_IdxTheme;
 
 	private TouchController_OneFinger m_TouchController = new TouchController_OneFinger();
 	private bool m_isShowOption;
@@ -274,7 +274,7 @@ public class SelectManager : SingletonBase<SelectManager> {
 			// A changed language needs the puzzle list's titles and names rebuilt in the new
 			// language; the theme list holds no language text.
 			closePuzzele ();
-			loadXmlPuzzle (m_IdxPuzzle);
+			loadXmlPuzzle (m_IdxTheme);
 		}
 
 		m_isShowOption = false;
@@ -369,7 +369,7 @@ public class SelectManager : SingletonBase<SelectManager> {
 			return false;
 
 		// Set only once the file loads, so a failed load keeps the earlier theme.
-		m_IdxPuzzle = idx;
+		m_IdxTheme = idx;
 
 		// 파일열기
 		XmlDocument xdoc = new XmlDocument ();
@@ -449,12 +449,12 @@ public class SelectManager : SingletonBase<SelectManager> {
 
 			string textTime;
 			string textLabel;
-			Sprite imgIconPath;
+			Sprite iconSprite;
 			// A best time of zero means never solved, so name and picture stay hidden.
 			if( 0.0f == time ){
 				textTime = "--:--";
 				textLabel = "???";
-				imgIconPath = GlobalManager.Instance.GetSprite( "atlas/ui" , "unknown_puzzle" );
+				iconSprite = GlobalManager.Instance.GetSprite( "atlas/ui" , "unknown_puzzle" );
 			}else{
 				// 시간 표시
 				int min = Mathf.FloorToInt(time / 60);
@@ -465,7 +465,7 @@ public class SelectManager : SingletonBase<SelectManager> {
 				textLabel = LanguageManager.GetText(pMapData.Attributes["name"].Value);
 
 				string imgIconPathName = string.Format( "image_Icon/Puzzle/{0}/{1}"  , idx , pMapData.Attributes["img"].Value);
-				imgIconPath = Resources.Load<Sprite> ( imgIconPathName );
+				iconSprite = Resources.Load<Sprite> ( imgIconPathName );
 			}
 
 			// 시간
@@ -484,7 +484,7 @@ public class SelectManager : SingletonBase<SelectManager> {
 
 			// 아이콘 이미지
 			Image imgIcon2 = btn.FindChild("Img_Icon").GetComponent<Image>();
-			imgIcon2.sprite = imgIconPath;
+			imgIcon2.sprite = iconSprite;
 
 		}
 
@@ -523,10 +523,10 @@ public class SelectManager : SingletonBase<SelectManager> {
 		initPage (panelcount);
 
 		// 선택되어진 테마로 이동
-		if (0 != m_IdxPuzzle) 
+		if (0 != m_IdxTheme) 
 		{
 			// Nine themes per page, so theme 10 is on page 1; page 0 needs no scroll.
-			int pageidx = m_IdxPuzzle/9;
+			int pageidx = m_IdxTheme/9;
 			if (0 < pageidx)
 			{
 				// 변경 처리
