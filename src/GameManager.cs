@@ -979,9 +979,9 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 		
 		m_LevelInfo.resLastName = mapDocument.Attributes["resLastName"].Value;
 
-		XmlNode mapInfo = GlobalManager.FindChild(mapDocument, "artwork");
+		XmlNode artwork = GlobalManager.FindChild(mapDocument, "artwork");
 
-		int[]	colInt = DataCompress.DecompressToIntArray( mapInfo.InnerXml );
+		int[]	colInt = DataCompress.DecompressToIntArray( artwork.InnerXml );
 
 		//背景作成機能
 		string	backgroundName = string.Format("background_{0}", m_LevelInfo.resLastName);
@@ -1027,12 +1027,12 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 		background.transform.position = m_PosBackGround.position;
 
 		//背景情報
-		MapInfo	mapnfo = background.GetComponent<MapInfo>();
+		MapInfo	mapInfo = background.GetComponent<MapInfo>();
 
-		m_LevelInfo.row = mapnfo.m_Row;			//行
-		m_LevelInfo.col = mapnfo.m_Col;			//列
-		m_LevelInfo.cellWidth = mapnfo.m_CellWidth;			//セル１つ毎の横幅
-		m_LevelInfo.cellHeight = mapnfo.m_CellHeight;			//セル１つ毎の縦幅
+		m_LevelInfo.row = mapInfo.m_Row;			//行
+		m_LevelInfo.col = mapInfo.m_Col;			//列
+		m_LevelInfo.cellWidth = mapInfo.m_CellWidth;			//セル１つ毎の横幅
+		m_LevelInfo.cellHeight = mapInfo.m_CellHeight;			//セル１つ毎の縦幅
 
 		m_LevelInfo.posStart = background.transform.Find("Pos_start").position;		// 左上位置
 		m_LevelInfo.posCellStart = new Vector3();									// マスの左上配置
