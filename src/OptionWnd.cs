@@ -88,10 +88,10 @@ public class OptionWnd : MonoBehaviour
 			this.transform.SetParent (parent);
 		}
 		// Only x and y of the world position are zeroed; z keeps whatever value it had.
-		Vector3 localPosition = transform.position;
-		localPosition.x = 0.0f;
-		localPosition.y = 0.0f;
-		transform.position = localPosition;
+		Vector3 position = transform.position;
+		position.x = 0.0f;
+		position.y = 0.0f;
+		transform.position = position;
 
 		// Init leaves the dialog hidden; Show must be called to open it.
 		this.gameObject.SetActive (false);
