@@ -806,7 +806,7 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 				m_GameState = GameState.endWait;
 
 				//出力場所
-				Transform	dlg = (Transform)m_goResultDialog.transform.FindChild("resultWindow");
+				Transform	dlg = m_goResultDialog.transform.FindChild("resultWindow");
 
 				//パズルマス画像読み込み
 				string path = string.Format("image_Icon/Puzzle/{0}/{1}",m_LevelInfo.idxTheme,m_LevelInfo.img);
@@ -821,8 +821,8 @@ public class GameManager : GameManagerSingletonBase<GameManager>
                 titleText.font = GlobalManager.Instance.GetFont();
 
                 //時間テキスト画像
-                Text	timeMinutesText = (Text)dlg.FindChild("Time_minutes").GetComponent<Text>();
-                Text	timeSecondsText = (Text)dlg.FindChild("Time_seconds").GetComponent<Text>();
+                Text	timeMinutesText = dlg.FindChild("Time_minutes").GetComponent<Text>();
+                Text	timeSecondsText = dlg.FindChild("Time_seconds").GetComponent<Text>();
 
 				// The elapsed time includes any penalty seconds; for example, a 600 s total with
 				// 400 s left gives 200 s, shown as 3:20.
@@ -935,7 +935,7 @@ public class GameManager : GameManagerSingletonBase<GameManager>
         //テーマ毎のテキストファイル名作成機能
 		string	themeName = string.Format("data/cat{0}", m_LevelInfo.idxTheme);
         //テキストファイルを引っ張って来る機能
-        TextAsset	textAsset = (TextAsset)Resources.Load(themeName, typeof(TextAsset)) as TextAsset;
+        TextAsset	textAsset = (TextAsset)Resources.Load(themeName, typeof(TextAsset));
         if( null == textAsset )
         {
             return false;
@@ -1178,13 +1178,13 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 			if (0 < sb.Length)
 			{
 				m_LevelInfo.isCompleteHorizontalLine[row] = false;
-				Text	text = (Text)m_LevelInfo.GUI.transform.Find(string.Format("L{0}",row)).GetComponent<Text>();
+				Text	text = m_LevelInfo.GUI.transform.Find(string.Format("L{0}",row)).GetComponent<Text>();
 				text.text = sb.ToString();
 			}
 			else
 			{
 				m_LevelInfo.isCompleteHorizontalLine[row] = true;
-				Text	text = (Text)m_LevelInfo.GUI.transform.Find(string.Format("L{0}",row)).GetComponent<Text>();
+				Text	text = m_LevelInfo.GUI.transform.Find(string.Format("L{0}",row)).GetComponent<Text>();
 				text.text = "0";
 			}
 		}
@@ -1218,13 +1218,13 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 			if (0 < sb.Length)
 			{
 				m_LevelInfo.isCompleteVerticalLine[col] = false;
-				Text	text = (Text)m_LevelInfo.GUI.transform.Find(string.Format("T{0}",col)).GetComponent<Text>();
+				Text	text = m_LevelInfo.GUI.transform.Find(string.Format("T{0}",col)).GetComponent<Text>();
 				text.text = sb.ToString();
 			}
 			else
 			{
 				m_LevelInfo.isCompleteVerticalLine[col] = true;
-				Text	text = (Text)m_LevelInfo.GUI.transform.Find(string.Format("T{0}",col)).GetComponent<Text>();
+				Text	text = m_LevelInfo.GUI.transform.Find(string.Format("T{0}",col)).GetComponent<Text>();
 				text.text = "0";
 			}
 		}

@@ -53,7 +53,7 @@ public class SelectManager : SingletonBase<SelectManager> {
 		// The option dialog comes from the pool and is set up once for this scene.
 		m_Option = SingletonBase<ObjectPool>.Instance.GetObjectForType("option");
 
-		OptionWnd optionWnd = m_Option.GetComponent<OptionWnd> () as OptionWnd;
+		OptionWnd optionWnd = m_Option.GetComponent<OptionWnd> ();
 		optionWnd.Init (m_AddPosition , OptionWnd.SceneType.kSelect);
 
 		m_Option.SetActive (false);
@@ -252,7 +252,7 @@ public class SelectManager : SingletonBase<SelectManager> {
 	// 20160509 옵션 넣기
 	public void onButtonOption()
 	{
-		OptionWnd optionWnd = m_Option.GetComponent<OptionWnd> () as OptionWnd;
+		OptionWnd optionWnd = m_Option.GetComponent<OptionWnd> ();
 		optionWnd.Show ();
 
 		m_Canvas.SetActive (false);
@@ -269,7 +269,7 @@ public class SelectManager : SingletonBase<SelectManager> {
 		m_Content.SetActive (true);
 		m_Option.SetActive (false);
 
-		OptionWnd optionWnd = m_Option.GetComponent<OptionWnd> () as OptionWnd;
+		OptionWnd optionWnd = m_Option.GetComponent<OptionWnd> ();
 		if (optionWnd.IsChangeLanguage () && null != m_Canvas.transform.FindChild("PuzzleTitle")) {
 			// A changed language needs the puzzle list's titles and names rebuilt in the new
 			// language; the theme list holds no language text.
