@@ -556,9 +556,7 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 
 	Vector3 getPosCell(int x, int y)
 	{
-		Vector3	pos = new Vector3();
-		
-		pos = m_LevelInfo.posCellStart;
+		Vector3	pos = m_LevelInfo.posCellStart;
 		pos.x += m_LevelInfo.cellWidth * x;
 		pos.y -= m_LevelInfo.cellHeight * y;
 		
@@ -995,21 +993,20 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 			}
 			else if (child.name == "CommonCanvas")
 			{
-				Transform	t = child;
-				m_goResultDialog = t.FindChild("result").gameObject;
+				m_goResultDialog = child.FindChild("result").gameObject;
 				m_goResultDialog.SetActive(false);
-				m_goFailedDialog = t.FindChild("failed").gameObject;
+				m_goFailedDialog = child.FindChild("failed").gameObject;
 				m_goFailedDialog.SetActive(false);
 
-				m_SelectInfo.touchPopup = t.FindChild("TouchPopup");
+				m_SelectInfo.touchPopup = child.FindChild("TouchPopup");
 				m_SelectInfo.touchPopup.gameObject.SetActive(false);
-				t.FindChild("EffectFailedMark").gameObject.SetActive(false);
+				child.FindChild("EffectFailedMark").gameObject.SetActive(false);
 
 				// The option dialog is looked up only once, then kept and re-initialised every
 				// time a puzzle loads.
 				if (null == m_goOptionDialog)
 				{
-					m_goOptionDialog = t.FindChild("option").gameObject;
+					m_goOptionDialog = child.FindChild("option").gameObject;
 				}
 				OptionWnd	option = m_goOptionDialog.GetComponent<OptionWnd>();
 				option.Init(m_AddPos, OptionWnd.SceneType.kGame);

@@ -300,13 +300,6 @@ public class SelectManager : SingletonBase<SelectManager> {
 		XmlNode artwork = GlobalManager.FindChild(pMapData,"artwork");
 		int[] base64_decode = DataCompress.DecompressToIntArray(artwork.InnerXml);
 
-		// This colour array is filled but not read below.
-		Color[] colors = new Color[base64_decode.Length];
-		for (int idx = 0; base64_decode.Length > idx; idx++) 
-		{
-			colors [idx] = Color.red;
-		}
-
 		// 잘라서 처리
 		Texture2D newImg = new Texture2D (level, level,TextureFormat.ARGB32 , false);
 		int iGetpixel = 0;
