@@ -174,7 +174,7 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 		base.Awake();
 
 		//スリープさせない
-		Screen.sleepTimeout =  -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		GlobalManager	global = GlobalManager.Instance;
 	}
 
@@ -411,7 +411,7 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 	public override void Initialize()
 	{
 		//スリープさせない
-		Screen.sleepTimeout =  -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		m_LevelInfo.idxTheme = GlobalManager.Instance.m_selectTheme;
 		m_LevelInfo.idxPuzzle = GlobalManager.Instance.m_selectPuzzle;
 		//ロード関数を走らせる。

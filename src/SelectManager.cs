@@ -519,7 +519,7 @@ public class SelectManager : SingletonBase<SelectManager> {
 		if (0 != m_IdxTheme) 
 		{
 			// Nine themes per page, so theme 10 is on page 1; page 0 needs no scroll.
-			int pageidx = m_IdxTheme/9;
+			int pageidx = m_IdxTheme/mBlockCount;
 			if (0 < pageidx)
 			{
 				// 변경 처리

@@ -177,7 +177,7 @@ public class TouchController_Joystic
         //矩形範囲内なら
         Vector2 vec = touch.GetContains(m_Rect);
         // A zero vector from GetContains means no touch lies inside the rect.
-        if (new Vector2(0, 0) != vec)
+        if (Vector2.zero != vec)
         {
             // 方向を求める
             SetDir(vec);
