@@ -1328,7 +1328,7 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 			return;
 		}
 		GlobalManager.Instance.PlaySoundEffect("sound_control");
-		WorkSelectCell((true));
+		WorkSelectCell(true);
 		HideTouchPopup(false);
 	}
 	public void OnButtonTouchMark()
@@ -1338,7 +1338,7 @@ public class GameManager : GameManagerSingletonBase<GameManager>
 			return;
 		}
 		GlobalManager.Instance.PlaySoundEffect("sound_control");
-		WorkSelectCell((false));
+		WorkSelectCell(false);
 		HideTouchPopup(false);
 	}
 	// ○×ポップアップを出す

@@ -32,7 +32,7 @@ public class TouchController_OneFinger
         {
             // Screen z is 0, so the world point lies on the camera's near plane; depth is not
             // taken from the scene.
-            Vector3 pos = (Camera.main.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0)));
+            Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(Input.GetTouch(0).position.x, Input.GetTouch(0).position.y, 0));
             if (Input.GetTouch(0).phase == TouchPhase.Began)
             {
                 m_State = State.press;
@@ -73,7 +73,7 @@ public class TouchController_OneFinger
             {
                 m_State = State.release;
             }
-            else if ((m_State == State.release))
+            else if (m_State == State.release)
             {
                 m_State = State.none;
             }
@@ -120,7 +120,7 @@ public class TouchController_OneFinger
             {
                 m_State = State.release;
             }
-            else if ((m_State == State.release))
+            else if (m_State == State.release)
             {
                 m_State = State.none;
             }

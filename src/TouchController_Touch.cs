@@ -64,7 +64,7 @@ public class TouchController_Touch
     {
         for (int i = 0; Input.touchCount > i;i++)
         {
-            Vector3 pos = (Camera.main.ScreenToWorldPoint(new Vector3(Input.GetTouch(i).position.x, Input.GetTouch(i).position.y, 0)));
+            Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(Input.GetTouch(i).position.x, Input.GetTouch(i).position.y, 0));
             m_Positions.Add(pos);
         }
     }
