@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 /// <summary>
 /// Title screen: the first key or touch swaps the button image, then waits m_WaitTime seconds

@@ -72,9 +72,3 @@ namespace UnityEngine.UI
 		public RectTransform content;
 	}
 }
-
-namespace UnityEngine.SocialPlatforms
-{
-	// The namespace only: the title screen names it.
-	internal static class Namespace { }
-}
